@@ -496,7 +496,7 @@ static class Resource {
 		try {
 			byte[] bytes = (byte[])Resource1.ResourceManager.GetObject(name);
 			if (bytes != null) {
-				texture = Texture.FromMemory(Program.dev, bytes, 0, 0, 0, Usage.None, Format.A8R8G8B8, Pool.Managed, Filter.None, Filter.None, 0, ref ii);
+				texture = Texture.FromMemory(Program.dev, bytes, 0, 0, 0, Usage.None, Format.A8R8G8B8, Pool.Managed, Filter.None, Filter.None, 0, out ii);
 			}
 		} catch (Exception e) {
 			Misc.Log("テクスチャのリソースからの読み込みに失敗({0},{1})\n", name, e.Message);
@@ -507,7 +507,7 @@ static class Resource {
 		}
 		
 		try {
-			texture = Texture.FromFile(Program.dev, path, 0, 0, 0, Usage.None, Format.A8R8G8B8, Pool.Managed, Filter.None, Filter.None, 0, ref ii);
+			texture = Texture.FromFile(Program.dev, path, 0, 0, 0, Usage.None, Format.A8R8G8B8, Pool.Managed, Filter.None, Filter.None, 0, out ii);
 		} catch (Exception e) {
 			Misc.Log("テクスチャの読み込みに失敗({0},{1})\n", path, e.Message);
 		    Environment.Exit(0);
@@ -519,99 +519,5 @@ static class Resource {
 		return texture;
 	}
 }
-
-static class Configuration
-{
-    [DllImport("kernel32", EntryPoint="GetPrivateProfileString")]
-	private static extern int GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath);
-
-	const string Section = "Game";
-	private static string inifile = "";
-	
-	private static string IniReadValue(string key, string defvalue)
-	{
-		StringBuilder sb = new StringBuilder(255);
-		GetPrivateProfileString(Section, key, defvalue, sb, 255, inifile);
-		return sb.ToString().Trim();
-	}
-	
-	public static void SetConfiguration() {
-		string exepath = Application.ExecutablePath;
-		inifile = Directory.GetCurrentDirectory() + @"\" + Path.GetFileNameWithoutExtension(exepath) + @".ini";
-
-        WindowWidth = 640;
-        WindowHeight = 480;
-		ScreenHeight = 480;
-        ScreenWidth = 640;
-        Fullscreen = false;
-        WaitVsync = false;
-        WindowText = "Ballooooon!";
-	}
-	
-	public static int WindowWidth;
-	public static int WindowHeight;
-
-	public static int ScreenWidth;
-	public static int ScreenHeight;
-	
-	public static bool Fullscreen;
-	public static bool WaitVsync;
-	public static string WindowText;
-}
-
-[GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "2.0.0.0"), DebuggerNonUserCode]
-    internal class Resource1
-    {
-        private static ResourceManager resourceMan;
-        private static CultureInfo resourceCulture;
-        internal Resource1()
-        {
-        }
-
-        [EditorBrowsable(EditorBrowsableState.Advanced)]
-        internal static ResourceManager ResourceManager
-        {
-            get
-            {
-                if (ReferenceEquals(resourceMan, null))
-                {
-                    ResourceManager manager = new ResourceManager("mygame.Resource1", typeof(Resource1).Assembly);
-                    resourceMan = manager;
-                }
-                return resourceMan;
-            }
-        }
-
-        [EditorBrowsable(EditorBrowsableState.Advanced)]
-        internal static CultureInfo Culture
-        {
-            get
-            {
-                return resourceCulture;
-            }
-            set
-            {
-                resourceCulture = value;
-            }
-        }
-
-        internal static byte[] font
-        {
-            get
-            {
-                object obj = ResourceManager.GetObject("font", resourceCulture);
-                return ((byte[]) obj);
-            }
-        }
-
-        internal static byte[] gra
-        {
-            get
-            {
-                object obj = ResourceManager.GetObject("gra", resourceCulture);
-                return ((byte[]) obj);
-            }
-        }
-    }
 
 }
