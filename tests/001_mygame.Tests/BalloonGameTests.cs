@@ -9,14 +9,6 @@ namespace mygame {
 	/// The balloon game's wave and the rules it rests on.
 	/// </summary>
 	public class BalloonGameTests : ProgramTest {
-		public BalloonGameTests() {
-			Program.rand = new Random(7);
-		}
-
-		private static SceneGame Game {
-			get { return Program.SGame; }
-		}
-
 		private static List<Enemy> Enemies {
 			get { return Field<List<Enemy>>(Game, "enemies"); }
 		}
@@ -32,12 +24,9 @@ namespace mygame {
 
 		[Fact]
 		public void AWaveCountsDownInflatesCreaturesAndFiresBothCannons() {
-			Move(200, 220);
-			Frames(1);
-			Click(200, 220);
-			Frames(1);
+			ClickStart();
 			Sounds();
-			Frames(240);
+			Frames(239);
 			Assert.Equal(4, Count(Sounds(), "sound 4 start volume 100 pan 0 pitch 0"));
 			Assert.Equal(10, Enemies.Count);
 
@@ -76,10 +65,7 @@ namespace mygame {
 
 		[Fact]
 		public void CannonsFireOnlyDuringPlayAndOnlyWhileTheirShotIsIdle() {
-			Move(200, 220);
-			Frames(1);
-			Click(200, 220);
-			Frames(2);
+			ClickStart();
 			Click(320, 300, MouseButtons.Left);
 			Frames(1);
 			Frames(240);

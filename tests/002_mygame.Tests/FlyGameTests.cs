@@ -8,14 +8,6 @@ namespace mygame {
 	/// The fly game's night and the rules it rests on.
 	/// </summary>
 	public class FlyGameTests : ProgramTest {
-		public FlyGameTests() {
-			Program.rand = new Random(7);
-		}
-
-		private static SceneGame Game {
-			get { return Program.SGame; }
-		}
-
 		private static List<Fly> Flies {
 			get { return Field<List<Fly>>(Game, "flies"); }
 		}
@@ -32,12 +24,9 @@ namespace mygame {
 
 		[Fact]
 		public void ANightCountsDownThenSpawnsBuzzingFliesThatCostALifeAtTheMoon() {
-			Move(200, 220);
-			Frames(1);
-			Click(200, 220);
-			Frames(1);
+			ClickStart();
 			Sounds();
-			Frames(240);
+			Frames(239);
 			Assert.Equal(4, Count(Sounds(), "sound 4 start volume 100 pan 0 pitch 0"));
 			Assert.Equal(1, Game.count.State[0]);
 

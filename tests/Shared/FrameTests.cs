@@ -46,16 +46,17 @@ namespace mygame {
 		public void QuitEndsTheLoop() {
 			Move(200, 320);
 			Click(200, 320);
-			Program.mf.Run();
+			Frames(1);
 			Assert.True(Program.IsExiting);
 			Assert.Null(CurScene);
+			Program.mf.Run();
 		}
 
 		[Fact]
 		public void ClosingTheWindowEndsTheLoop() {
 			Program.mf.Close();
-			Program.mf.Run();
 			Assert.True(Program.IsExiting);
+			Program.mf.Run();
 		}
 
 		[Fact]

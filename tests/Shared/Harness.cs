@@ -18,6 +18,7 @@ namespace mygame {
 
 		protected ProgramTest() {
 			Program.IsExiting = false;
+			Program.rand = new Random(7);
 			Misc.LogSetting();
 			Configuration.SetConfiguration();
 			Program.mf = new MainForm();
@@ -72,12 +73,22 @@ namespace mygame {
 			Raise(down ? "OnKeyDown" : "OnKeyUp", new KeyEventArgs(key));
 		}
 
-		/// <summary>Clicks START on the title and runs the 240-frame countdown.</summary>
-		internal void StartPlay() {
+		internal static SceneGame Game {
+			get { return Program.SGame; }
+		}
+
+		/// <summary>Clicks START on the title; the game scene runs its first frame.</summary>
+		internal static void ClickStart() {
 			Move(200, 220);
 			Frames(1);
 			Click(200, 220);
-			Frames(242);
+			Frames(2);
+		}
+
+		/// <summary>Clicks START on the title and runs the 240-frame countdown.</summary>
+		internal void StartPlay() {
+			ClickStart();
+			Frames(240);
 			Assert.Equal(1, Program.SGame.count.State[0]);
 			Sounds();
 		}
