@@ -296,7 +296,7 @@ class SceneGame : Scene {
 		dev.SetRenderState(RenderState.DestinationBlend, Blend.InverseSourceAlpha);
 		dev.SetRenderState(RenderState.SourceBlend, Blend.SourceAlpha);
 			
-		dev.SetRenderState(RenderState.CullMode, false);		
+		dev.SetRenderState(RenderState.CullMode, Cull.None);		
 		dev.SetRenderState(RenderState.Lighting, false);
 
 		dev.SetTextureStageState(0, TextureStage.ColorOperation, TextureOperation.Modulate);
@@ -387,8 +387,8 @@ static class Misc {
     /// <param name="msg"> フォーマット文字列 </param>
     /// <param name="args"> フォーマット文字列にはめ込む値 </param>
     public static void Log(string msg, params object[] args) {
-        StreamWriter sw = new StreamWriter(DebugFileName, true, Encoding.GetEncoding("Shift_JIS"));
         string text = string.Format("[{0}] {1}", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), string.Format(msg, args));
+        StreamWriter sw = new StreamWriter(DebugFileName, true, Encoding.GetEncoding("Shift_JIS"));
         sw.WriteLine(text);
         sw.Close();
     }

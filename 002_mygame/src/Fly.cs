@@ -78,8 +78,8 @@ namespace mygame {
 						// Type 2 closes in at sp px per frame; length below -10 means it passed
 						// the target centre, which counts as a hit too.
 						length = (int)(400 - sp * count[0]);
-						pos.X = 320 + length * (float)Math.Cos(angle * Math.PI) + width * (float)Math.Sin(angle * Math.PI) * (float)Math.Sin(count[0] % step * 2 * Math.PI / step);
-						pos.Y = 60 + length * (float)Math.Sin(angle * Math.PI) - width * (float)Math.Cos(angle * Math.PI) * (float)Math.Sin(count[0] % step * 2 * Math.PI / step);
+						pos.X = 320 + length * (float)Math.Cos(angle * Math.PI) + width * (float)Math.Sin(angle * Math.PI) * (float)Math.Sin(count[1] % step * 2 * Math.PI / step);
+						pos.Y = 60 + length * (float)Math.Sin(angle * Math.PI) - width * (float)Math.Cos(angle * Math.PI) * (float)Math.Sin(count[1] % step * 2 * Math.PI / step);
 						break;
 				}
 

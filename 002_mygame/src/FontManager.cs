@@ -29,7 +29,7 @@ namespace mygame {
 			data = new Font_Data[types];
 
 			dev_ = dev;
-			pm = new PrimitiveManager(dev_, 2000, 2000, 90);
+			pm = new PrimitiveManager(dev_, 2000, 3000, 90);
 
 			for(int i = 0; i < types; i++) {
 				ImageInformation iinfo;
@@ -127,7 +127,7 @@ namespace mygame {
 			#endregion
 
 			// The lengths are set directly because the arrays were filled in place. The string
-			// must have at most 500 drawn characters (2000/4); longer strings overrun the buffer.
+			// must have at most 500 drawn characters (2000/4, 3000/6); longer strings overrun the buffer.
 			pm.VertexLen = draw_count * 4;
 			pm.IndexLen = draw_count * 6;
 			pm.Draw();

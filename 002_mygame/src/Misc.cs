@@ -16,8 +16,8 @@ namespace mygame
 		{
 			// Each call opens the file in append mode and closes it again, so every line is on
 			// disk even if the program exits abruptly.
-			StreamWriter writer = new StreamWriter(DebugFileName, true, Encoding.GetEncoding("Shift_JIS"));
 			string log_msg = string.Format("[{0}] {1}", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), string.Format(msg, args));
+			StreamWriter writer = new StreamWriter(DebugFileName, true, Encoding.GetEncoding("Shift_JIS"));
 			writer.WriteLine(log_msg);
 			writer.Close();
 		}

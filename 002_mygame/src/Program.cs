@@ -43,7 +43,7 @@ namespace mygame
 			Misc.LogSetting ();
 			Configuration.SetConfiguration ();
 			Misc.Log ("解像度 {0}x{1} {2}で初期化します。",
-				Configuration.WindowWidth,
+				Configuration.ScreenWidth,
 				Configuration.ScreenHeight,
 				Configuration.Fullscreen ? "(フルスクリーン)" : "(ウインドウモード)"
 			);

@@ -339,7 +339,7 @@ namespace mygame
 			dev.SetRenderState (RenderState.SourceBlend, Blend.InverseSourceAlpha);
 			dev.SetRenderState (RenderState.DestinationBlend, Blend.InverseSourceAlpha);
 			dev.SetRenderState (RenderState.SourceBlend, Blend.SourceAlpha);
-			dev.SetRenderState (RenderState.CullMode, false);
+			dev.SetRenderState (RenderState.CullMode, Cull.None);
 			dev.SetRenderState (RenderState.Lighting, false);
 
 			dev.SetTextureStageState (0, TextureStage.ColorOperation, TextureOperation.Modulate);

@@ -82,7 +82,7 @@ namespace mygame {
 			// alpha: src*alpha + dest*(1-alpha).
 			dev.SetRenderState(RenderState.DestinationBlend, Blend.InverseSourceAlpha);
 			dev.SetRenderState(RenderState.SourceBlend, Blend.SourceAlpha);
-			dev.SetRenderState(RenderState.CullMode, false);
+			dev.SetRenderState(RenderState.CullMode, Cull.None);
 
 			// ライトを利用しない
 			dev.SetRenderState(RenderState.Lighting, false);

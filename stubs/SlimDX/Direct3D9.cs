@@ -13,6 +13,7 @@ namespace SlimDX.Direct3D9 {
 	[Flags] public enum CreateFlags { HardwareVertexProcessing = 0x40 }
 	public enum TransformState { View = 2, Projection = 3, World = 256 }
 	public enum RenderState { ZEnable, Lighting, CullMode, AlphaTestEnable, AlphaRef, AlphaFunc, AlphaBlendEnable, SourceBlend, DestinationBlend }
+	public enum Cull { None = 1, Clockwise = 2, Counterclockwise = 3 }
 	public enum Compare { Less = 2, GreaterEqual = 7 }
 	public enum Blend { SourceAlpha = 5, InverseSourceAlpha = 6 }
 	public enum TextureStage {

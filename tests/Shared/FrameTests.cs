@@ -112,6 +112,9 @@ namespace mygame {
 			Assert.Equal(42, v[1].x);
 			Assert.Equal(2 / 6f, v[4].v, 1e-4);
 			Assert.Equal(52, v[4].y);
+			// 400 glyphs take 1600 of the 2000 vertices and 2400 indices.
+			FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 0, 0, 0, 1, 0xffffffff, new string('A', 400));
+			Assert.Equal(399 * 4 + 3, Field<PrimitiveManager>(typeof(FontManager), "pm").Indexes[399 * 6 + 5]);
 		}
 	}
 }
