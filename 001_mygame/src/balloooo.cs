@@ -1,15 +1,8 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Resources;
-using System.Runtime.InteropServices;
 using System.Text;
-using System.Windows.Forms;
 using System.Drawing;
 using SlimDX.Direct3D9;
 using Device = SlimDX.Direct3D9.Device;
