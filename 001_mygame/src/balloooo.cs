@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using System.Drawing;
 using SlimDX.Direct3D9;
@@ -442,8 +441,6 @@ static class Resource {
 	
 	public static Texture LoadTexture(string path) {
         Texture texture = null;
-		Assembly assembly = Assembly.GetExecutingAssembly();
-
 		// TrimEndはライブラリに入ってない
 		string name = path;
 		if (name.IndexOf('.') > 0)
@@ -477,8 +474,6 @@ static class Resource {
 		Texture texture = null;
 		
 		ii = new ImageInformation();
-		Assembly assembly = Assembly.GetExecutingAssembly();
-		
 		// TrimEndはライブラリに入ってない
 		string name = path;
 		if (name.IndexOf('.') > 0)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SlimDX.Direct3D9;
-using System.Reflection;
 
 namespace mygame
 {
@@ -26,8 +25,6 @@ namespace mygame
 		/// <returns>読み込んだテクスチャ</returns>
 		public static Texture LoadTexture(string path)
 		{
-			Assembly myAssembly = Assembly.GetExecutingAssembly();
-
 			Texture texture = null;
 
 			string resName = path;
@@ -68,8 +65,6 @@ namespace mygame
 
 		public static Texture LoadTexture(string path, out ImageInformation ii)
 		{
-			Assembly myAssembly = Assembly.GetExecutingAssembly();
-
 			Texture texture = null;
 			ii = new ImageInformation ();
 
