@@ -232,8 +232,8 @@ class SceneGame : Scene {
 		verts[1].x = verts[2].x = 640;
 		verts[0].y = verts[1].y = 0;
 		verts[3].y = verts[2].y = 440;
-		verts[0].Color = verts[1].Color = unchecked((uint)0xff8f8fff);
-		verts[2].Color = verts[3].Color = unchecked((uint)0xff3f3fff);
+		verts[0].Color = verts[1].Color = 0xff8f8fff;
+		verts[2].Color = verts[3].Color = 0xff3f3fff;
 		
 		indices[0] = indices[3] = 0;
 		indices[1] = 1;
@@ -247,16 +247,16 @@ class SceneGame : Scene {
 		// 地面
 		verts[0].y = verts[1].y = 440;
 		verts[3].y = verts[2].y = 480;
-		verts[0].Color = verts[1].Color =  unchecked((uint)0xff3fcf3f);
-		verts[2].Color = verts[3].Color =  unchecked((uint)0xff3f7f3f);
+		verts[0].Color = verts[1].Color =  0xff3fcf3f;
+		verts[2].Color = verts[3].Color =  0xff3f7f3f;
 		pm.PushIndex(indices, 6);
 		pm.PushVertexes(verts, 4);
 		
 		// バー
 		verts[0].y = verts[1].y = bary - 4;
 		verts[3].y = verts[2].y = bary + 4;
-		verts[0].Color = verts[1].Color =  unchecked((uint)0xff3f5f3f);
-		verts[2].Color = verts[3].Color =  unchecked((uint)0xff3f0f3f);
+		verts[0].Color = verts[1].Color =  0xff3f5f3f;
+		verts[2].Color = verts[3].Color =  0xff3f0f3f;
 		pm.PushIndex(indices, 6);
 		pm.PushVertexes(verts, 4);
 		
@@ -274,7 +274,7 @@ class SceneGame : Scene {
 		SlimDX.Direct3D9.Sprite spr = Program.spr;
 		dev.SetRenderState(RenderState.AlphaBlendEnable, true);
 			
-		dev.Clear(ClearFlags.Target, (SlimDX.Color4)Color.Black, 0, 0);
+		dev.Clear(ClearFlags.Target, Color.Black, 0, 0);
 		dev.SetRenderState(RenderState.AlphaTestEnable, true);
 		dev.SetRenderState(RenderState.AlphaRef, 8);
 		dev.SetRenderState(RenderState.AlphaFunc, Compare.GreaterEqual);
@@ -335,7 +335,7 @@ class SceneGame : Scene {
 		Program.spr.Begin(SlimDX.Direct3D9.SpriteFlags.AlphaBlend);
 		
 		if (count.State[0] != 1) {
-			verts[0].Color = verts[1].Color = verts[2].Color = verts[3].Color = unchecked((uint)0x7f000000);
+			verts[0].Color = verts[1].Color = verts[2].Color = verts[3].Color = 0x7f000000;
 			verts[0].x = verts[1].x = 0;
 			verts[2].x = verts[3].x = 640;
 			verts[0].y = verts[3].y = 0;
@@ -356,15 +356,15 @@ class SceneGame : Scene {
 		}
 
 		if (count.State[0] == 0) {
-		    FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 150, 100, 0, 2, unchecked((uint)0xffffffff), "WAVE {0}", stage);
-			FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 150, 150, 0, 2, unchecked((uint)0xffffffff), "READY?");
+		    FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 150, 100, 0, 2, 0xffffffff, "WAVE {0}", stage);
+			FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 150, 150, 0, 2, 0xffffffff, "READY?");
 			if (count[0] > 60) {
-				FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 260, 250, 0, 2, unchecked((uint)0xffffffff), "{0}", (300 - count[0]) / 60);
+				FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 260, 250, 0, 2, 0xffffffff, "{0}", (300 - count[0]) / 60);
 			}
 		} else if (count.State[0] == 2) {
-			FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 50, 150, 0, 2, unchecked((uint)0xffffffff), "GAME OVER");
-			FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 160, 250, 0, 2, unchecked((uint)0xffffffff), "SCORE", score);
-			FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 160, 320, 0, 2, unchecked((uint)0xffffffff), "{0}", score);
+			FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 50, 150, 0, 2, 0xffffffff, "GAME OVER");
+			FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 160, 250, 0, 2, 0xffffffff, "SCORE", score);
+			FontManager.DrawString(FontManager.FONT_TYPE.FONT_DEFAULT, 160, 320, 0, 2, 0xffffffff, "{0}", score);
 		}
 	}
 }

@@ -325,7 +325,7 @@ namespace mygame
 			Device dev = Program.dev;
 
 			dev.SetRenderState (RenderState.AlphaBlendEnable, true);
-			dev.Clear (ClearFlags.Target, (Color4)Color.Black, 0f, 0);
+			dev.Clear (ClearFlags.Target, Color.Black, 0f, 0);
 
 			dev.SetRenderState (RenderState.AlphaTestEnable, true);
 			dev.SetRenderState (RenderState.AlphaRef, 8);
