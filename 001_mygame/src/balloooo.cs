@@ -317,7 +317,7 @@ class SceneGame : Scene {
 	
 	void DrawBoard() {
 		Vertex[] verts = new Vertex[4];
-		int[] typeindices = new int [] {0, 1, 2, 0, 3, 2};
+		int[] indices = new int [] {0, 1, 2, 0, 3, 2};
 		pm.Clear();
 
 		{
@@ -340,12 +340,12 @@ class SceneGame : Scene {
 			verts[2].x = verts[3].x = 640;
 			verts[0].y = verts[3].y = 0;
 			verts[1].y = verts[2].y = 480;
-			typeindices[0] = typeindices[3] = 0;
-			typeindices[1] = 1;
-			typeindices[2] = typeindices[4] = 2;
-			typeindices[5] = 3;
+			indices[0] = indices[3] = 0;
+			indices[1] = 1;
+			indices[2] = indices[4] = 2;
+			indices[5] = 3;
 			pm.Clear();		
-			pm.PushIndex(typeindices, 6);
+			pm.PushIndex(indices, 6);
 			pm.PushVertexes(verts, 4);	
 
 			Program.dev.SetTextureStageState(0, TextureStage.ColorOperation, TextureOperation.SelectArg2 );
