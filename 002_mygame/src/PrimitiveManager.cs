@@ -20,7 +20,7 @@ namespace mygame {
 		public int VertexLen, IndexLen;
 		public Vertex[] Vertexes;
 		public int[] Indexes;
-		public int Cached, Drown;
+		public int Cached, Drawn;
 
 		// 引数説明
 		// １．Deviceクラスのインスタンスが代入された変数
@@ -31,21 +31,21 @@ namespace mygame {
 			MaxVertexLen_ = MaxVertexLen;
 			MaxIndexLen_ = MaxIndexLen;
 			dev_ = Dev;
-			// Threshold is a percent capped at 100. With 4096 slots and 90, ToBeDrown reports true
+			// Threshold is a percent capped at 100. With 4096 slots and 90, ToBeDrawn reports true
 			// once 3686 vertices or indices are queued.
 			Threshold_ = (Threshold > 100 ? 100 : Threshold);
 
 			// 配列を確保
 			Vertexes = new Vertex[MaxVertexLen];
 			Indexes = new int[MaxIndexLen];
-			VertexLen = IndexLen = Cached = Drown = 0;
+			VertexLen = IndexLen = Cached = Drawn = 0;
 		}
 
 		/// <summary>
 		/// Advisory only: it counts calls and reports fullness, but never flushes by itself.
 		/// </summary>
-		public bool ToBeDrown() {
-			Drown++;
+		public bool ToBeDrawn() {
+			Drawn++;
 			if(VertexLen < MaxVertexLen_ * Threshold_ / 100 && IndexLen < MaxIndexLen_ * Threshold_ / 100) {
 				Cached++;
 				return false;

@@ -93,9 +93,9 @@ namespace mygame {
 			pm.PushIndex(new int[] { 0, 2, 1 }, 3);
 			pm.PushIndex(5);
 			Assert.Equal(new int[] { 0, 1, 2, 3, 5, 4, 8 }, new int[] { pm.Indexes[0], pm.Indexes[1], pm.Indexes[2], pm.Indexes[3], pm.Indexes[4], pm.Indexes[5], pm.Indexes[6] });
-			Assert.False(pm.ToBeDrown());
+			Assert.False(pm.ToBeDrawn());
 			pm.PushVertexes(new Vertex[1], 1);
-			Assert.True(pm.ToBeDrown());
+			Assert.True(pm.ToBeDrawn());
 			pm.Draw();
 			Assert.Equal(0, pm.VertexLen + pm.IndexLen);
 		}
