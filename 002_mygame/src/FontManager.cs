@@ -96,8 +96,8 @@ namespace mygame {
 					v[draw_count * 4 + 3].x = _x + width;
 					v[draw_count * 4 + 3].y = _y + height;
 
-					// Low nibble picks the column and the high nibble minus 2 picks the row, so '
-					// ' (0x20) is at cell 0,0. The small offset keeps point sampling inside the
+					// Low nibble picks the column and the high nibble minus 2 picks the row, so a
+					// space (0x20) is at cell 0,0. The small offset keeps point sampling inside the
 					// cell.
 					v[draw_count * 4].u = ((chr & 0x0f) * data[(int)type].tu) + 1.953125e-05f;
 					v[draw_count * 4].v = (((chr >> 4) - 2) * data[(int)type].tv) + 1.953125e-05f;

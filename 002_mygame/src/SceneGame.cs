@@ -149,8 +149,7 @@ namespace mygame
 							life++;
 						}
 						stage++;
-						// Resetting state 0 to 1 keeps play going, so the next night starts at
-						// once without a new countdown.
+						// Resetting state 0 to 0 runs the countdown again before the next night.
 						count.Reset(0,0);
 					}
 				} else {

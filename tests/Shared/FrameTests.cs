@@ -6,8 +6,8 @@ using Xunit;
 
 namespace mygame {
 	/// <summary>
-	/// The jobs of the shared frame (start, title menu, Escape, closing the window) and the rules
-	/// they rest on. Both programs compile these tests against their own build.
+	/// What the shared frame does (start, title menu, Escape, closing the window) and the rules
+	/// it rests on. Both programs compile these tests against their own build.
 	/// </summary>
 	public class FrameTests : ProgramTest {
 		[Fact]
